@@ -154,6 +154,20 @@ public class NestedMultiMap : MultiMap{
 		(tmpMap[val] as ValueBucket).Indices = indices;
 	}
 
+	/// <summary>
+	/// Returns null for an unknown key or value, for a value that holds null (added by Add2 alone),
+	/// and for a bucket with no Indices list.
+	/// </summary>
+	public System.Collections.ArrayList GetIndices(string featureName, string val)
+	{
+		System.Collections.Hashtable tmpMap = (this.Entries[featureName] as System.Collections.Hashtable);
+		if (tmpMap == null || tmpMap[val] == null)
+		{
+			return null;
+		}
+		return (tmpMap[val] as ValueBucket).Indices;
+	}
+
 	public override int GetValueCount(string featureName)
 	{
 		int count = 0;
