@@ -181,7 +181,7 @@ public class NestedMultiMap : MultiMap{
 
 	public override System.Collections.ICollection GetValues(string featureName)
 	{
-		// An unknown key throws NullReferenceException here, where the base class returns null.
-		return (this.Entries[featureName] as System.Collections.Hashtable).Keys;
+		// Returns null for an unknown key, as the base class does.
+		return (this.Entries[featureName] as System.Collections.Hashtable)?.Keys;
 	}
 }
