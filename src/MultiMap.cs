@@ -71,7 +71,7 @@ public class ValueBucket {
 
 /// <summary>
 /// Here each key maps to a Hashtable whose keys are the values, so each value is stored once. Add2
-/// stores null under a value, and the other adders store a ValueBucket.
+/// stores null under a new value, and the other adders store a ValueBucket.
 /// </summary>
 public class NestedMultiMap : MultiMap{
 	public bool Flagged;
@@ -82,7 +82,11 @@ public class NestedMultiMap : MultiMap{
 		{
 			this.Entries[featureName] = new System.Collections.Hashtable(1);
 		}
-		(this.Entries[featureName] as System.Collections.Hashtable)[val] = null;
+		// A value that already holds a bucket from another adder keeps it.
+		if (!(this.Entries[featureName] as System.Collections.Hashtable).ContainsKey(val))
+		{
+			(this.Entries[featureName] as System.Collections.Hashtable)[val] = null;
+		}
 	}
 
 	public void AddRecord(string featureName, string val, IndexedRecord record)

@@ -108,6 +108,7 @@ public class GatewayTests
         var map = new NestedMultiMap();
         map.AddIndex("color", "red", 4);
         map.AddIndex("color", "red", 7);
+        map.Add2("color", "red"); // keeps red's indices
         var later = new ArrayList { 1 };
         map.SetIndices("color", "blue", later);
         later.Add(2);
