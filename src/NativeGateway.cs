@@ -232,7 +232,10 @@ public unsafe class NativeGateway
         IntPtr ptr2 = Marshal.StringToCoTaskMemAnsi(second);
         NativeHandle* numPtr = this.BuildHandle(source, CallKind.Filter);
         // The handle is built before the strings are passed.
-        return Module1.dy(*(int*)Module1.bp, numPtr, (sbyte*)ptr, (sbyte*)ptr2, 0, 0);
+        uint num = Module1.dy(*(int*)Module1.bp, numPtr, (sbyte*)ptr, (sbyte*)ptr2, 0, 0);
+        Marshal.FreeCoTaskMem(ptr);
+        Marshal.FreeCoTaskMem(ptr2);
+        return num;
     }
 
     public uint RunFourArgCommand(string first, string second, string third, string fourth)
@@ -270,7 +273,10 @@ public unsafe class NativeGateway
         // Both texts come from source itself, not from parameters.
         IntPtr ptr = Marshal.StringToCoTaskMemAnsi(source.PrimaryText);
         IntPtr ptr2 = Marshal.StringToCoTaskMemAnsi(source.SecondaryText);
-        return Module1.ea(*(int*)Module1.bp, numPtr, (sbyte*)ptr, (sbyte*)ptr2, id, 0, 0);
+        uint num = Module1.ea(*(int*)Module1.bp, numPtr, (sbyte*)ptr, (sbyte*)ptr2, id, 0, 0);
+        Marshal.FreeCoTaskMem(ptr);
+        Marshal.FreeCoTaskMem(ptr2);
+        return num;
     }
 
     public uint RunExtendedCommand(string first, string second, string third, string fourth, int value)
@@ -300,7 +306,11 @@ public unsafe class NativeGateway
             ptr3 = Marshal.StringToCoTaskMemAnsi(optional);
         }
         // Optional goes in the fifth argument, between second and value.
-        return Module1.a(*(int*)Module1.bp, numPtr, (sbyte*)ptr, (sbyte*)ptr2, (sbyte*)ptr3, value, 0, 0);
+        uint num = Module1.a(*(int*)Module1.bp, numPtr, (sbyte*)ptr, (sbyte*)ptr2, (sbyte*)ptr3, value, 0, 0);
+        Marshal.FreeCoTaskMem(ptr);
+        Marshal.FreeCoTaskMem(ptr2);
+        Marshal.FreeCoTaskMem(ptr3);
+        return num;
     }
 
     public uint RunCommandWithLongArg(string first, string second, int value)
@@ -421,7 +431,10 @@ public unsafe class NativeGateway
         NativeHandle* numPtr = this.BuildHandle(source, CallKind.ValueSourceCommand);
         IntPtr ptr = Marshal.StringToCoTaskMemAnsi(first);
         IntPtr ptr2 = Marshal.StringToCoTaskMemAnsi(second);
-        return Module1.a(*(int*)Module1.bp, numPtr, (sbyte*)ptr, (sbyte*)ptr2, value, 0, 0);
+        uint num = Module1.a(*(int*)Module1.bp, numPtr, (sbyte*)ptr, (sbyte*)ptr2, value, 0, 0);
+        Marshal.FreeCoTaskMem(ptr);
+        Marshal.FreeCoTaskMem(ptr2);
+        return num;
     }
 
     public uint RunFiveArgCommand(string first, string second, string third, string fourth, int value)
@@ -524,7 +537,10 @@ public unsafe class NativeGateway
         NativeHandle* numPtr = this.BuildHandle(source, CallKind.FilterQuery);
         IntPtr ptr = Marshal.StringToCoTaskMemAnsi(first);
         IntPtr ptr2 = Marshal.StringToCoTaskMemAnsi(second);
-        return Module1.a(*(int*)Module1.bp, numPtr, (sbyte*)ptr, (sbyte*)ptr2, 0, 0);
+        uint num = Module1.a(*(int*)Module1.bp, numPtr, (sbyte*)ptr, (sbyte*)ptr2, 0, 0);
+        Marshal.FreeCoTaskMem(ptr);
+        Marshal.FreeCoTaskMem(ptr2);
+        return num;
     }
 
     public uint RunQuadQuery(string first, string second, string third, string fourth)
