@@ -513,6 +513,10 @@ public unsafe class NativeGateway
         }
         // The count goes next to the pointer, either -1, 0 or the number of ints copied.
         uint num5 = Module1.a(*(int*)Module1.bp, (sbyte*)ptr, (sbyte*)ptr2, ptr3, num, 0, value, 0, 0);
+        if (ptr3 != null)
+        {
+            Module1.b((void*)ptr3);
+        }
         Marshal.FreeCoTaskMem(ptr2);
         Marshal.FreeCoTaskMem(ptr);
         return num5;
