@@ -26,38 +26,38 @@ public unsafe class NativeGateway
     /// </summary>
     private NativeHandle* BuildHandle(MultiMap source, CallKind kind)
     {
-        NativeHandle* memoryAddress = Module1.a(*(int*)Module1.bp, kind);
+        NativeHandle* handle = Module1.a(*(int*)Module1.bp, kind);
         
-        var metadataKeys = new ArrayList(source.GetKeys());
-        Module1.a(memoryAddress, metadataKeys.Count);
-        for (int i = 0; i < metadataKeys.Count; i++)
+        var keys = new ArrayList(source.GetKeys());
+        Module1.a(handle, keys.Count);
+        for (int i = 0; i < keys.Count; i++)
         {
-            var filterValues = new ArrayList(source.GetValues((string)metadataKeys[i]));
+            var values = new ArrayList(source.GetValues((string)keys[i]));
             
-            IntPtr keyPointer = Marshal.StringToCoTaskMemAnsi((string)metadataKeys[i]);
+            IntPtr keyPointer = Marshal.StringToCoTaskMemAnsi((string)keys[i]);
             // The key string lives only for this call and is freed straight after it.
-            Module1.a(memoryAddress, i, (sbyte*)keyPointer);
+            Module1.a(handle, i, (sbyte*)keyPointer);
             Marshal.FreeCoTaskMem(keyPointer);
             
-            Module1.a(memoryAddress, i, filterValues.Count);
+            Module1.a(handle, i, values.Count);
             
-            for (int j = 0; j < filterValues.Count; j++)
+            for (int j = 0; j < values.Count; j++)
             {
-                IntPtr valuePointer = Marshal.StringToCoTaskMemAnsi((string)filterValues[j]);
-                Module1.a(memoryAddress, i, j, (sbyte*)valuePointer);
+                IntPtr valuePointer = Marshal.StringToCoTaskMemAnsi((string)values[j]);
+                Module1.a(handle, i, j, (sbyte*)valuePointer);
                 
                 // Index lists are attached only for these two kinds, and only when the source is a
                 // NestedMultiMap. Every other kind, including ValueSourceCommand, sends keys and
                 // values alone.
                 if (kind == CallKind.ValueSourceIndex || kind == CallKind.ValueSourceAt)
                 {
-                    var dataSource1 = source as NestedMultiMap;
-                    if (dataSource1 != null)
+                    var nestedSource = source as NestedMultiMap;
+                    if (nestedSource != null)
                     {
                         int* indexPointer = null;
                         int elementCount = 0;
                         
-                        if (dataSource1.Flagged)
+                        if (nestedSource.Flagged)
                         {
                             // A flagged source sends -1 with a null pointer in place of an index
                             // list, and GetIndices is never called.
@@ -65,12 +65,12 @@ public unsafe class NativeGateway
                         }
                         else
                         {
-                            var otherValues = dataSource1.GetIndices((string)metadataKeys[i], (string)filterValues[j]);
+                            var indices = nestedSource.GetIndices((string)keys[i], (string)values[j]);
                             // A null or empty index list leaves the count at 0 and the pointer
                             // null, so this value gets no index buffer.
-                            if (otherValues != null && otherValues.Count > 0)
+                            if (indices != null && indices.Count > 0)
                             {
-                                elementCount = otherValues.Count;
+                                elementCount = indices.Count;
                                 // Byte size of the index buffer, four bytes per int: 5 indices
                                 // give 20 bytes. Past 0x3FFFFFFF the shift would wrap (0x40000000
                                 // << 2 is 0), so -1 is passed instead, which reads as 0xFFFFFFFF
@@ -82,15 +82,15 @@ public unsafe class NativeGateway
                                 {
                                     // Each element must be a boxed int, or the unboxing cast
                                     // throws partway through the copy.
-                                    indexPointer[k] = (int)otherValues[k];
+                                    indexPointer[k] = (int)indices[k];
                                 }
                             }
                         }
                         
-                        Module1.a(memoryAddress, i, j, indexPointer, elementCount);
+                        Module1.a(handle, i, j, indexPointer, elementCount);
                         if (indexPointer != null)
                         {
-                            Module1.b((void*)indexPointer);
+                            Module1.b(indexPointer);
                         }
                     }
                 }
@@ -101,7 +101,7 @@ public unsafe class NativeGateway
             }
         }
         
-        return memoryAddress;
+        return handle;
     }
 
     /// <summary>
