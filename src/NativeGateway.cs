@@ -230,9 +230,9 @@ public unsafe class NativeGateway
     {
         IntPtr ptr = Marshal.StringToCoTaskMemAnsi(first);
         IntPtr ptr2 = Marshal.StringToCoTaskMemAnsi(second);
-        NativeHandle* numPtr = this.BuildHandle(source, CallKind.Filter);
+        NativeHandle* handle = this.BuildHandle(source, CallKind.Filter);
         // The handle is built before the strings are passed.
-        uint num = Module1.dy(*(int*)Module1.bp, numPtr, (sbyte*)ptr, (sbyte*)ptr2, 0, 0);
+        uint num = Module1.dy(*(int*)Module1.bp, handle, (sbyte*)ptr, (sbyte*)ptr2, 0, 0);
         Marshal.FreeCoTaskMem(ptr);
         Marshal.FreeCoTaskMem(ptr2);
         return num;
@@ -269,11 +269,11 @@ public unsafe class NativeGateway
 
     public uint QueryItemById(MultiMap source, int id)
     {
-        NativeHandle* numPtr = this.BuildHandle(source, CallKind.ItemById);
+        NativeHandle* handle = this.BuildHandle(source, CallKind.ItemById);
         // Both texts come from source itself, not from parameters.
         IntPtr ptr = Marshal.StringToCoTaskMemAnsi(source.PrimaryText);
         IntPtr ptr2 = Marshal.StringToCoTaskMemAnsi(source.SecondaryText);
-        uint num = Module1.ea(*(int*)Module1.bp, numPtr, (sbyte*)ptr, (sbyte*)ptr2, id, 0, 0);
+        uint num = Module1.ea(*(int*)Module1.bp, handle, (sbyte*)ptr, (sbyte*)ptr2, id, 0, 0);
         Marshal.FreeCoTaskMem(ptr);
         Marshal.FreeCoTaskMem(ptr2);
         return num;
@@ -295,7 +295,7 @@ public unsafe class NativeGateway
 
     public uint ExecuteExtendedQuery(MultiMap source, string first, string optional, string second, int value)
     {
-        NativeHandle* numPtr = this.BuildHandle(source, CallKind.ExtendedQuery);
+        NativeHandle* handle = this.BuildHandle(source, CallKind.ExtendedQuery);
         IntPtr ptr = Marshal.StringToCoTaskMemAnsi(first);
         IntPtr ptr2 = Marshal.StringToCoTaskMemAnsi(second);
         IntPtr ptr3 = IntPtr.Zero;
@@ -306,7 +306,7 @@ public unsafe class NativeGateway
             ptr3 = Marshal.StringToCoTaskMemAnsi(optional);
         }
         // Optional goes in the fifth argument, between second and value.
-        uint num = Module1.a(*(int*)Module1.bp, numPtr, (sbyte*)ptr, (sbyte*)ptr2, (sbyte*)ptr3, value, 0, 0);
+        uint num = Module1.a(*(int*)Module1.bp, handle, (sbyte*)ptr, (sbyte*)ptr2, (sbyte*)ptr3, value, 0, 0);
         Marshal.FreeCoTaskMem(ptr);
         Marshal.FreeCoTaskMem(ptr2);
         Marshal.FreeCoTaskMem(ptr3);
@@ -349,9 +349,8 @@ public unsafe class NativeGateway
 
     public string GetErrorText(uint code)
     {
-        char* chPtr = Module1.b(code);
         // Reads UTF-16 characters up to the first null character.
-        return new string(chPtr);
+        return new string(Module1.b(code));
     }
 
     public void ReleaseSession()
@@ -361,9 +360,8 @@ public unsafe class NativeGateway
 
     public uint SetDataSourceFlag(MultiMap source, [MarshalAs(UnmanagedType.U1)] bool flag)
     {
-        NativeHandle* numPtr = this.BuildHandle(source, CallKind.DataSourceFlag);
         // The flag is sent together with the handle built from source.
-        return Module1.a(*(int*)Module1.bp, numPtr, flag);
+        return Module1.a(*(int*)Module1.bp, this.BuildHandle(source, CallKind.DataSourceFlag), flag);
     }
 
     public void SetMode(int mode)
@@ -428,10 +426,10 @@ public unsafe class NativeGateway
     {
         // The handle comes from a NestedMultiMap, but ValueSourceCommand does not get index lists
         // in BuildHandle.
-        NativeHandle* numPtr = this.BuildHandle(source, CallKind.ValueSourceCommand);
+        NativeHandle* handle = this.BuildHandle(source, CallKind.ValueSourceCommand);
         IntPtr ptr = Marshal.StringToCoTaskMemAnsi(first);
         IntPtr ptr2 = Marshal.StringToCoTaskMemAnsi(second);
-        uint num = Module1.a(*(int*)Module1.bp, numPtr, (sbyte*)ptr, (sbyte*)ptr2, value, 0, 0);
+        uint num = Module1.a(*(int*)Module1.bp, handle, (sbyte*)ptr, (sbyte*)ptr2, value, 0, 0);
         Marshal.FreeCoTaskMem(ptr);
         Marshal.FreeCoTaskMem(ptr2);
         return num;
@@ -455,9 +453,8 @@ public unsafe class NativeGateway
 
     public uint QueryValueSourceAt(NestedMultiMap source, int index)
     {
-        NativeHandle* numPtr = this.BuildHandle(source, CallKind.ValueSourceAt);
         // The index follows the handle.
-        return Module1.e(*(int*)Module1.bp, numPtr, index, 0, 0);
+        return Module1.e(*(int*)Module1.bp, this.BuildHandle(source, CallKind.ValueSourceAt), index, 0, 0);
     }
 
     public uint RunIntPairCommand(string first, string second, int firstValue, int secondValue)
@@ -472,9 +469,8 @@ public unsafe class NativeGateway
 
     public uint QueryValueSourceIndex(NestedMultiMap source, int index)
     {
-        NativeHandle* numPtr = this.BuildHandle(source, CallKind.ValueSourceIndex);
         // The index goes in the fourth argument, after a 0.
-        return Module1.a(*(int*)Module1.bp, numPtr, 0, index, 0, 0);
+        return Module1.a(*(int*)Module1.bp, this.BuildHandle(source, CallKind.ValueSourceIndex), 0, index, 0, 0);
     }
 
     public uint RunListCommand(string first, string second, ArrayList values, int value, [MarshalAs(UnmanagedType.U1)] bool all)
@@ -538,10 +534,10 @@ public unsafe class NativeGateway
 
     public uint QueryWithFilter(MultiMap source, string first, string second)
     {
-        NativeHandle* numPtr = this.BuildHandle(source, CallKind.FilterQuery);
+        NativeHandle* handle = this.BuildHandle(source, CallKind.FilterQuery);
         IntPtr ptr = Marshal.StringToCoTaskMemAnsi(first);
         IntPtr ptr2 = Marshal.StringToCoTaskMemAnsi(second);
-        uint num = Module1.a(*(int*)Module1.bp, numPtr, (sbyte*)ptr, (sbyte*)ptr2, 0, 0);
+        uint num = Module1.a(*(int*)Module1.bp, handle, (sbyte*)ptr, (sbyte*)ptr2, 0, 0);
         Marshal.FreeCoTaskMem(ptr);
         Marshal.FreeCoTaskMem(ptr2);
         return num;
