@@ -475,47 +475,46 @@ public unsafe class NativeGateway
 
     public uint RunListCommand(string first, string second, ArrayList values, int value, [MarshalAs(UnmanagedType.U1)] bool all)
     {
-        int num;
         IntPtr ptr = Marshal.StringToCoTaskMemAnsi(first);
         IntPtr ptr2 = Marshal.StringToCoTaskMemAnsi(second);
-        int* ptr3 = null;
-        num = 0;
+        int* listPointer = null;
+        int elementCount = 0;
         // With all set, -1 and a null pointer are sent and values is ignored. With values null or
         // empty, the count is 0 and the pointer null.
-        if (all == true)
+        if (all)
         {
-            num = -1;
+            elementCount = -1;
         }
         else if ((values != null) && (values.Count > 0))
         {
-            num = values.Count;
-            int num3;
+            elementCount = values.Count;
+            int allocationSize;
             // Same size rule as in BuildHandle, four bytes per int: 3 values give 12 bytes.
             // Anything over 0x3FFFFFFF becomes -1 so the shift cannot wrap.
-            if (((uint) num) <= 0x3fffffff)
+            if (((uint) elementCount) <= 0x3fffffff)
             {
-                num3 = num << 2;
+                allocationSize = elementCount << 2;
             }
             else
             {
-                num3 = -1;
+                allocationSize = -1;
             }
-            ptr3 = (int*)Module1.dx((uint) num3);
-            for (int j = 0; j < num; j++)
+            listPointer = (int*)Module1.dx((uint) allocationSize);
+            for (int j = 0; j < elementCount; j++)
             {
                 // Every entry in values must be a boxed int, or the cast throws.
-                ptr3[j] = (int)values[j];
+                listPointer[j] = (int)values[j];
             }
         }
         // The count goes next to the pointer, either -1, 0 or the number of ints copied.
-        uint num5 = Module1.a(*(int*)Module1.bp, (sbyte*)ptr, (sbyte*)ptr2, ptr3, num, 0, value, 0, 0);
-        if (ptr3 != null)
+        uint num = Module1.a(*(int*)Module1.bp, (sbyte*)ptr, (sbyte*)ptr2, listPointer, elementCount, 0, value, 0, 0);
+        if (listPointer != null)
         {
-            Module1.b((void*)ptr3);
+            Module1.b(listPointer);
         }
         Marshal.FreeCoTaskMem(ptr2);
         Marshal.FreeCoTaskMem(ptr);
-        return num5;
+        return num;
     }
 
     public uint RunQuadCommand(string first, string second, string third, string fourth)
