@@ -326,14 +326,13 @@ public unsafe class NativeGateway
 
     public uint RunCommandWithFallback(string first, string second, string third, string fourth)
     {
-        uint num;
         IntPtr ptr = Marshal.StringToCoTaskMemAnsi(first);
         IntPtr ptr2 = Marshal.StringToCoTaskMemAnsi(second);
         IntPtr ptr3 = Marshal.StringToCoTaskMemAnsi(third);
         IntPtr ptr4 = Marshal.StringToCoTaskMemAnsi(fourth);
         // The fallback runs only when this call returns 0. It reuses first, second and fourth,
         // passes null where third was, and adds 1, so no string can be freed before it.
-        num = Module1.a(*(int*)Module1.bp, (sbyte*)ptr, (sbyte*)ptr2, (sbyte*)ptr3, (sbyte*)ptr4, 0, 0);
+        uint num = Module1.a(*(int*)Module1.bp, (sbyte*)ptr, (sbyte*)ptr2, (sbyte*)ptr3, (sbyte*)ptr4, 0, 0);
         if (num == 0)
         {
             // Third is left out of the fallback, but it still has to be freed below with the
@@ -371,12 +370,11 @@ public unsafe class NativeGateway
 
     public void ReportMessage(int kind, string text, string detail)
     {
-        IntPtr ptr;
         // The overload depends on which strings are non-null. A detail given without text is
         // dropped and only the kind is sent.
         if ((text != null) && (detail != null))
         {
-            ptr = Marshal.StringToCoTaskMemAnsi(text);
+            IntPtr ptr = Marshal.StringToCoTaskMemAnsi(text);
             IntPtr ptr2 = Marshal.StringToCoTaskMemAnsi(detail);
             Module1.a(*(int*)Module1.bp, (sbyte*)ptr, (sbyte*)ptr2, (MessageKind)kind);
             Marshal.FreeCoTaskMem(ptr);
@@ -384,7 +382,7 @@ public unsafe class NativeGateway
         }
         else if (text != null)
         {
-            ptr = Marshal.StringToCoTaskMemAnsi(text);
+            IntPtr ptr = Marshal.StringToCoTaskMemAnsi(text);
             Module1.a(*(int*)Module1.bp, (sbyte*)ptr, (MessageKind)kind);
             Marshal.FreeCoTaskMem(ptr);
         }
